@@ -1,6 +1,7 @@
 namespace MarkerCore
 {
     using MarkerCore.GUI;
+    using System.Drawing;
     using System.Reflection;
     using System.Windows.Forms;
 
@@ -15,17 +16,17 @@ namespace MarkerCore
 
         public static IBookViewerWrapper GetBookViewerWrapper()
         {
-            return (IBookViewerWrapper) Assembly.LoadFrom("MarkerCore.DLL").CreateInstance("MarkerCore.MakeBook.BookViewerWrapperClassName");
+            return (IBookViewerWrapper) Assembly.LoadFrom("MarkerCore.DLL").CreateInstance("MarkerCore.MakeBook.BookViewerWrapper");
         }
 
         public static IGdiHandler GetGdiHandler()
         {
-            return null;
+            return new GdiHandler(Graphics.FromImage(new Bitmap(1, 1)));
         }
 
         internal static IGdiHandler GetGdiHandler(UserControl parent)
         {
-            return null;
+            return new GdiHandler(parent.CreateGraphics());
         }
     }
 }

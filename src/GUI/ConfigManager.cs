@@ -83,7 +83,7 @@ namespace MarkerCore.GUI
         /// </summary>
         public static Image GetImage(string file)
         {
-            return Image.FromFile(ROOT_CONFIG + file);
+            return Image.FromFile((ROOT_CONFIG + file).Replace('\\', Path.DirectorySeparatorChar));
         }
 
         public static string GetImagePath(ImageFace img)

@@ -1,0 +1,9 @@
+namespace MarkerCore.Dom
+{
+    public enum MarkerStatus
+    {
+        Stopped,
+        Running,
+        Paused
+    }
+}

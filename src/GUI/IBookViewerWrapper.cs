@@ -1,0 +1,7 @@
+namespace MarkerCore.GUI
+{
+    public interface IBookViewerWrapper
+    {
+        IAssistant Assistant { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace MarkerCore.TimerHandle
+{
+    using MarkerCore.GUI;
+
+    public delegate void RunTimerHandler(IAssistant assistant, long times);
+}
