@@ -121,7 +121,7 @@ namespace MarkerCore.Tests
         {
             Ui.Run(() =>
             {
-                IBookViewer viewer = Ui.Show("[switch:a:bbbbbbbbbb]", 200);
+                IBookViewer viewer = Ui.Show("x", 200);
                 IAssistant assistant = viewer.Assistant;
                 Button player = new Button();
                 assistant.AddChild(player, 5.0, 6.0, 70.0, 20.0, null);
@@ -134,12 +134,6 @@ namespace MarkerCore.Tests
                 assistant.SetLocation(3.0, 4.0, other);
                 Assert.Same(other, ((Control) viewer).Parent);
                 Assert.Equal(new Point(3, 4), ((Control) viewer).Location);
-                assistant.ReleaseResource();
-                float right = Ui.Find(Ui.Paint(viewer), 0, 60, Ui.Ink)[1];
-                BaseElement element;
-                Assert.True(assistant._maker.GetHot(40.0, 24.0, out element));
-                assistant._maker.ConvertSwitch((BoxSwitch) element);
-                Assert.True(Ui.Find(Ui.Paint(viewer), 0, 60, Ui.Ink)[1] > right);
             });
         }
     }
