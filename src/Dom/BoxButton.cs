@@ -20,9 +20,9 @@ namespace MarkerCore.Dom
 
         public override void MeasureMe(IGdiHandler handler, MakerContext context)
         {
-            SizeFace size = base.MeasureText(handler, context, this._caption);
-            base.Width = (float) size.Width + 8f;
-            base.Height = (float) size.Height + 4f;
+            base.MeasureText(handler, context, this._caption);
+            base.Width += 8f;
+            base.Height += 4f;
         }
 
         public override void PaintMe(IGdiHandler handler, MakerContext context, float offx, float offy)

@@ -22,9 +22,11 @@ namespace MarkerCore.Dom
 
         public override void MeasureMe(IGdiHandler handler, MakerContext context)
         {
-            SizeFace size = base.MeasureText(handler, context, (this._char == '\n') ? " " : this._char.ToString());
-            base.Width = (this._char == '\n') ? 0f : ((float) size.Width);
-            base.Height = (float) size.Height;
+            base.MeasureText(handler, context, (this._char == '\n') ? " " : this._char.ToString());
+            if (this._char == '\n')
+            {
+                base.Width = 0f;
+            }
         }
 
         public override void PaintMe(IGdiHandler handler, MakerContext context, float offx, float offy)

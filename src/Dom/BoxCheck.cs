@@ -21,9 +21,8 @@ namespace MarkerCore.Dom
 
         public override void MeasureMe(IGdiHandler handler, MakerContext context)
         {
-            SizeFace size = base.MeasureText(handler, context, this._info);
-            base.Width = (float) (size.Height + size.Width);
-            base.Height = (float) size.Height;
+            base.MeasureText(handler, context, this._info);
+            base.Width += base.Height;
         }
 
         public override void PaintMe(IGdiHandler handler, MakerContext context, float offx, float offy)

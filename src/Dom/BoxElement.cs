@@ -43,9 +43,14 @@ namespace MarkerCore.Dom
             handler.FillRectangle(new BrushFace(color), new RectFace((double) (offx + base.Left), (double) (offy + base.Top), (double) base.Width, (double) base.Height));
         }
 
-        protected SizeFace MeasureText(IGdiHandler handler, MakerContext context, string text)
+        /// <summary>
+        /// Sizes the box to the text in the context's font.
+        /// </summary>
+        protected void MeasureText(IGdiHandler handler, MakerContext context, string text)
         {
-            return handler.MeasureString(text, context._font);
+            SizeFace size = handler.MeasureString(text, context._font);
+            base.Width = (float) size.Width;
+            base.Height = (float) size.Height;
         }
 
         protected void DrawText(IGdiHandler handler, MakerContext context, string text, string color, float x, float y)

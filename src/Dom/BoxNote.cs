@@ -22,9 +22,7 @@ namespace MarkerCore.Dom
 
         public override void MeasureMe(IGdiHandler handler, MakerContext context)
         {
-            SizeFace size = base.MeasureText(handler, context, this._key);
-            base.Width = (float) size.Width;
-            base.Height = (float) size.Height;
+            base.MeasureText(handler, context, this._key);
         }
 
         public override void PaintMe(IGdiHandler handler, MakerContext context, float offx, float offy)

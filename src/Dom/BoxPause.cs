@@ -15,7 +15,7 @@ namespace MarkerCore.Dom
 
         public override void MeasureMe(IGdiHandler handler, MakerContext context)
         {
-            base.Height = (float) base.MeasureText(handler, context, "|").Height;
+            base.MeasureText(handler, context, "|");
             base.Width = base.Height * 0.8f;
         }
 

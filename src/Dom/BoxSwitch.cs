@@ -21,9 +21,7 @@ namespace MarkerCore.Dom
 
         public override void MeasureMe(IGdiHandler handler, MakerContext context)
         {
-            SizeFace size = base.MeasureText(handler, context, this.Text);
-            base.Width = (float) size.Width;
-            base.Height = (float) size.Height;
+            base.MeasureText(handler, context, this.Text);
         }
 
         public override void PaintMe(IGdiHandler handler, MakerContext context, float offx, float offy)
