@@ -12,12 +12,12 @@ namespace MarkerCore.Tests
 
     public class ConfigTests
     {
-        private static string Fonts
+        /// <summary>
+        /// A path under the Config folder beside the tests, the one ConfigManager reads.
+        /// </summary>
+        private static string InConfig(string name)
         {
-            get
-            {
-                return Path.Combine(Path.Combine(Application.StartupPath, "Config"), "Fonts");
-            }
+            return Path.Combine(Path.Combine(Application.StartupPath, "Config"), name);
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace MarkerCore.Tests
             ConfigManager.ReadInConfigStyle(ref style);
             Assert.NotNull(style);
             ConfigManager.SaveConfig();
-            Assert.Equal(new string[] { "back=标准.BMP", "style=标准", "font=标准.def" }, File.ReadAllLines(Path.Combine(Path.Combine(Application.StartupPath, "Config"), "Bok.dat"), Encoding.UTF8));
+            Assert.Equal(new string[] { "back=标准.BMP", "style=标准", "font=标准.def" }, File.ReadAllLines(InConfig("Bok.dat"), Encoding.UTF8));
         }
 
         [Fact]
@@ -72,7 +72,7 @@ namespace MarkerCore.Tests
                 Assert.Equal(0f, viewer.Assistant.GetCurParIndent());
                 Assert.Equal(0f, viewer.Assistant.GetCurParSpace());
                 Assert.True(viewer.Assistant._maker.PageHeightReal > height + 5f);
-                Assert.InRange(Ui.Find(Ui.Paint(viewer), 0, 60, c => (c.R > 200) && (c.G < 90))[0], 10, 13);
+                Assert.InRange(Ui.Find(Ui.Paint(viewer), 0, 60, Ui.Red)[0], 10, 13);
             });
         }
 
@@ -94,7 +94,7 @@ namespace MarkerCore.Tests
         [Fact]
         public void TheConfigButtonsDialogSavesChoicesOnOkAndNothingOnCancel()
         {
-            string bigger = Path.Combine(Fonts, "大.def");
+            string bigger = InConfig(Path.Combine("Fonts", "大.def"));
             File.WriteAllText(bigger, "size=20\nlinespace=9\n", Encoding.UTF8);
             try
             {
@@ -117,7 +117,7 @@ namespace MarkerCore.Tests
                     viewer.Assistant.OnMouseUp(null, new PointFace(40.0, 24.0));
                     Assert.Equal("标准.def", current);
                     Assert.Equal("大.def", ConfigManager.CFG_FONT);
-                    Assert.Contains("font=大.def", File.ReadAllText(Path.Combine(Path.Combine(Application.StartupPath, "Config"), "Bok.dat"), Encoding.UTF8));
+                    Assert.Contains("font=大.def", File.ReadAllText(InConfig("Bok.dat"), Encoding.UTF8));
                     Assert.Equal(9f, viewer.Assistant.GetCurLineSpace());
                 });
             }

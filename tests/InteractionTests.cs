@@ -28,11 +28,6 @@ namespace MarkerCore.Tests
             return Ui.Find(Ui.Paint(viewer), 0, 60, c => c.ToArgb() == color.ToArgb());
         }
 
-        private static bool Red(Color c)
-        {
-            return (c.R > 200) && (c.G < 90) && (c.B < 90);
-        }
-
         [Fact]
         public void DraggingSelectsTextAndANewPressClearsIt()
         {
@@ -127,12 +122,12 @@ namespace MarkerCore.Tests
                 IBookViewer viewer = Ui.Show("[check:blank:hide] [blank]xy[/blank] [blank]z[/blank]", 300);
                 Assert.Equal(new string[] { "xy", "z" }, viewer.Assistant.GetBlanks());
                 Assert.True(viewer.Assistant._maker.MarkerContext.HideBlank());
-                Assert.True(Ui.Find(Ui.Paint(viewer), 0, 60, Red)[0] >= 0);
+                Assert.True(Ui.Find(Ui.Paint(viewer), 0, 60, Ui.Red)[0] >= 0);
                 Click(viewer.Assistant, 40.0, 24.0);
                 viewer.Assistant.OnMouseMove(null, new PointFace(250.0, 50.0));
                 Assert.False(viewer.Assistant._maker.MarkerContext.HideBlank());
                 Assert.False(viewer.Assistant._maker.GetFirstCheck().Checked);
-                Assert.Equal(-1, Ui.Find(Ui.Paint(viewer), 0, 60, Red)[0]);
+                Assert.Equal(-1, Ui.Find(Ui.Paint(viewer), 0, 60, Ui.Red)[0]);
             });
         }
 
@@ -156,9 +151,9 @@ namespace MarkerCore.Tests
             {
                 IBookViewer viewer = Ui.Show("[button:go:Go on]", 300);
                 viewer.Assistant.OnMouseDown(null, new PointFace(40.0, 24.0), true, false);
-                Assert.True(Ui.Find(Ui.Paint(viewer), 0, 60, Red)[0] >= 0);
+                Assert.True(Ui.Find(Ui.Paint(viewer), 0, 60, Ui.Red)[0] >= 0);
                 viewer.Assistant.OnMouseUp(null, new PointFace(40.0, 24.0));
-                Assert.Equal(-1, Ui.Find(Ui.Paint(viewer), 0, 60, Red)[0]);
+                Assert.Equal(-1, Ui.Find(Ui.Paint(viewer), 0, 60, Ui.Red)[0]);
             });
         }
 
@@ -172,10 +167,10 @@ namespace MarkerCore.Tests
                 IBookViewer viewer = Ui.Show(markup, 300);
                 viewer.Assistant.OnMouseMove(null, new PointFace(40.0, 24.0));
                 Assert.Equal(Cursors.Hand, ((Control) viewer).Cursor);
-                Assert.True(Ui.Find(Ui.Paint(viewer), 0, 60, Red)[0] >= 0);
+                Assert.True(Ui.Find(Ui.Paint(viewer), 0, 60, Ui.Red)[0] >= 0);
                 viewer.Assistant.OnMouseMove(null, new PointFace(250.0, 24.0));
                 Assert.Equal(Cursors.Default, ((Control) viewer).Cursor);
-                Assert.Equal(-1, Ui.Find(Ui.Paint(viewer), 0, 60, Red)[0]);
+                Assert.Equal(-1, Ui.Find(Ui.Paint(viewer), 0, 60, Ui.Red)[0]);
             });
         }
 

@@ -118,5 +118,10 @@ namespace MarkerCore.Tests
         {
             return color.GetBrightness() < 0.8f;
         }
+
+        public static bool Red(Color c)
+        {
+            return (c.R > 200) && (c.G < 90) && (c.B < 90);
+        }
     }
 }
