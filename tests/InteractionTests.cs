@@ -262,6 +262,17 @@ namespace MarkerCore.Tests
                 Console.SetOut(console);
                 Assert.Contains("times = 2 ", ticked);
                 Assert.Equal(ticked, output.ToString());
+                // A callback may unregister its own timer while the tick runs through the items.
+                object sender = new object();
+                List<long> counts = new List<long>();
+                InnerTimer.Regist(sender, 100, (assistant, times) =>
+                {
+                    counts.Add(times);
+                    InnerTimer.UnRegist(sender);
+                }, null);
+                InnerTimer.Start(sender);
+                Ui.Pump(450);
+                Assert.Single(counts);
             });
         }
     }

@@ -150,7 +150,8 @@ namespace MarkerCore.TimerHandle
 
         private static void timer_Tick(object sender, EventArgs e)
         {
-            foreach (TimerItem item in DictTimerItem.Values)
+            // A copy, so that a callback may register or unregister a timer during the tick.
+            foreach (TimerItem item in new List<TimerItem>(DictTimerItem.Values))
             {
                 item.DoInnerTimer(DateTime.Now.Ticks);
             }
