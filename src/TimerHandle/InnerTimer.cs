@@ -91,12 +91,12 @@ namespace MarkerCore.TimerHandle
 
     /// <summary>
     /// One WinForms timer ticking every 100 ms drives every registered item, so events can fire up
-    /// to one tick late. Items are keyed by the sender's hash code.
+    /// to one tick late. Items are keyed by the sender.
     /// </summary>
     public class InnerTimer
     {
         public const int MINI_INTERVAL = 100;
-        private static Dictionary<int, TimerItem> DictTimerItem;
+        private static Dictionary<object, TimerItem> DictTimerItem;
         private static System.Windows.Forms.Timer _Timer;
         private static long _Ticks;
 
@@ -107,7 +107,7 @@ namespace MarkerCore.TimerHandle
         static InnerTimer()
         {
             InnerTimer._Ticks = 0L;
-            DictTimerItem = new Dictionary<int, TimerItem>();
+            DictTimerItem = new Dictionary<object, TimerItem>();
             _Timer = new System.Windows.Forms.Timer();
             _Timer.Interval = 100;
             _Timer.Tick += new EventHandler(InnerTimer.timer_Tick);
@@ -117,9 +117,9 @@ namespace MarkerCore.TimerHandle
 
         public static void Pause(object sender)
         {
-            if (DictTimerItem.ContainsKey(sender.GetHashCode()))
+            if (DictTimerItem.ContainsKey(sender))
             {
-                DictTimerItem[sender.GetHashCode()].DoPause(DateTime.Now.Ticks);
+                DictTimerItem[sender].DoPause(DateTime.Now.Ticks);
             }
         }
 
@@ -127,24 +127,24 @@ namespace MarkerCore.TimerHandle
         {
             // Removing first makes re-registering replace the item instead of throwing on a
             // duplicate key.
-            DictTimerItem.Remove(sender.GetHashCode());
+            DictTimerItem.Remove(sender);
             TimerItem item = new TimerItem(sender, interVal, runTimer, assistant);
-            DictTimerItem.Add(sender.GetHashCode(), item);
+            DictTimerItem.Add(sender, item);
         }
 
         public static void Start(object sender)
         {
-            if (DictTimerItem.ContainsKey(sender.GetHashCode()))
+            if (DictTimerItem.ContainsKey(sender))
             {
-                DictTimerItem[sender.GetHashCode()].DoStart(DateTime.Now.Ticks);
+                DictTimerItem[sender].DoStart(DateTime.Now.Ticks);
             }
         }
 
         public static void Stop(object sender)
         {
-            if (DictTimerItem.ContainsKey(sender.GetHashCode()))
+            if (DictTimerItem.ContainsKey(sender))
             {
-                DictTimerItem[sender.GetHashCode()].DoStop();
+                DictTimerItem[sender].DoStop();
             }
         }
 
@@ -159,7 +159,7 @@ namespace MarkerCore.TimerHandle
 
         public static void UnRegist(object sender)
         {
-            DictTimerItem.Remove(sender.GetHashCode());
+            DictTimerItem.Remove(sender);
         }
     }
 }
