@@ -154,7 +154,7 @@ namespace MarkerCore.Dom
         {
             get
             {
-                return new MarkerCore.GUI.RectFace((double) ((this._offx + this.Left) + 2f), (double) ((this._offy + this.Top) - 1f), (double) (this.Width + 1f), (double) (this.Height + 1f));
+                return new MarkerCore.GUI.RectFace((this._offx + this.Left) + 2f, (this._offy + this.Top) - 1f, this.Width + 1f, this.Height + 1f);
             }
         }
 

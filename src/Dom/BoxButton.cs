@@ -28,7 +28,7 @@ namespace MarkerCore.Dom
         public override void PaintMe(IGdiHandler handler, MakerContext context, float offx, float offy)
         {
             string color = base.HotColor(context._color);
-            handler.DrawRectangle(new PenFace(color), new RectFace((double) (offx + base.Left), (double) (offy + base.Top), (double) (base.Width - 1f), (double) (base.Height - 1f)));
+            handler.DrawRectangle(new PenFace(color), new RectFace(offx + base.Left, offy + base.Top, base.Width - 1f, base.Height - 1f));
             base.DrawText(handler, context, this._caption, color, offx + base.Left + 4f, offy + base.Top + 2f);
         }
 

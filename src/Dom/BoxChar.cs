@@ -41,7 +41,7 @@ namespace MarkerCore.Dom
             }
             if (this._inBlank)
             {
-                handler.DrawLine(new PenFace(context._color), new PointFace((double) (offx + base.Left), (double) (offy + base.Bottom)), new PointFace((double) (offx + base.Right), (double) (offy + base.Bottom)));
+                handler.DrawLine(new PenFace(context._color), new PointFace(offx + base.Left, offy + base.Bottom), new PointFace(offx + base.Right, offy + base.Bottom));
             }
         }
 

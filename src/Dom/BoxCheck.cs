@@ -29,7 +29,7 @@ namespace MarkerCore.Dom
         {
             string color = base.HotColor(context._color);
             float side = base.Height * 0.6f;
-            RectFace square = new RectFace((double) (offx + base.Left + 2f), (double) (offy + base.Top + (base.Height - side) / 2f), (double) side, (double) side);
+            RectFace square = new RectFace(offx + base.Left + 2f, offy + base.Top + (base.Height - side) / 2f, side, side);
             handler.DrawRectangle(new PenFace(color), square);
             if (this._checked)
             {

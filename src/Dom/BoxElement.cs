@@ -40,7 +40,7 @@ namespace MarkerCore.Dom
 
         protected void FillMe(IGdiHandler handler, string color, float offx, float offy)
         {
-            handler.FillRectangle(new BrushFace(color), new RectFace((double) (offx + base.Left), (double) (offy + base.Top), (double) base.Width, (double) base.Height));
+            handler.FillRectangle(new BrushFace(color), new RectFace(offx + base.Left, offy + base.Top, base.Width, base.Height));
         }
 
         /// <summary>

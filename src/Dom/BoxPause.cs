@@ -23,8 +23,8 @@ namespace MarkerCore.Dom
         {
             BrushFace brush = new BrushFace(base.HotColor("Gray"));
             float bar = base.Width * 0.2f;
-            handler.FillRectangle(brush, new RectFace((double) (offx + base.Left + bar), (double) (offy + base.Top + bar), (double) bar, (double) (base.Height - 2f * bar)));
-            handler.FillRectangle(brush, new RectFace((double) (offx + base.Left + 3f * bar), (double) (offy + base.Top + bar), (double) bar, (double) (base.Height - 2f * bar)));
+            handler.FillRectangle(brush, new RectFace(offx + base.Left + bar, offy + base.Top + bar, bar, base.Height - 2f * bar));
+            handler.FillRectangle(brush, new RectFace(offx + base.Left + 3f * bar, offy + base.Top + bar, bar, base.Height - 2f * bar));
         }
     }
 }

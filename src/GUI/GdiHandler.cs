@@ -49,7 +49,7 @@ namespace MarkerCore.GUI
             using (Font font = new Font(fontName, fontSize, ToFontStyle(styleInfo)))
             using (SolidBrush brush = new SolidBrush(Color.FromName(colorInfo)))
             {
-                this._graphics.DrawString(s, font, brush, (float) x, (float) y, this._format);
+                this._graphics.DrawString(s, font, brush, x, y, this._format);
             }
         }
 
@@ -58,7 +58,7 @@ namespace MarkerCore.GUI
             using (Font font = new Font(face.FontName, face.FontSize, ToFontStyle(face.StyleInfo)))
             {
                 SizeF size = this._graphics.MeasureString(s, font, new PointF(0f, 0f), this._format);
-                return new SizeFace((double) size.Width, (double) font.GetHeight(this._graphics));
+                return new SizeFace(size.Width, font.GetHeight(this._graphics));
             }
         }
 
@@ -72,7 +72,7 @@ namespace MarkerCore.GUI
 
         public void DrawRectangle(PenFace pen, RectFace rect)
         {
-            using (Pen line = new Pen(Color.FromName(pen.PenInfo), (float) pen.Width))
+            using (Pen line = new Pen(Color.FromName(pen.PenInfo), pen.Width))
             {
                 RectangleF r = rect.ToRectangleF();
                 this._graphics.DrawRectangle(line, r.X, r.Y, r.Width, r.Height);
@@ -81,7 +81,7 @@ namespace MarkerCore.GUI
 
         public void DrawLine(PenFace pen, PointFace start, PointFace end)
         {
-            using (Pen line = new Pen(Color.FromName(pen.PenInfo), (float) pen.Width))
+            using (Pen line = new Pen(Color.FromName(pen.PenInfo), pen.Width))
             {
                 this._graphics.DrawLine(line, (float) start.X, (float) start.Y, (float) end.X, (float) end.Y);
             }

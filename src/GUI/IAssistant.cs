@@ -122,7 +122,7 @@ namespace MarkerCore.GUI
         /// </summary>
         private bool IsValidMoving(PointFace start, PointFace end)
         {
-            return ((Math.Abs((double) (end.Y - start.Y)) > 5.0) || (Math.Abs((double) (end.X - start.X)) > 5.0));
+            return ((Math.Abs(end.Y - start.Y) > 5.0) || (Math.Abs(end.X - start.X) > 5.0));
         }
 
         public void LightenKey(string key)
@@ -356,7 +356,7 @@ namespace MarkerCore.GUI
             {
                 this.ThisBV.ClearControls();
                 this._maker.ReleaseResource();
-                this._maker.ResetSize((float) width, height, this.GetGdiHandler());
+                this._maker.ResetSize(width, height, this.GetGdiHandler());
                 if (this._maker.HaveContent)
                 {
                     this.ThisBV.InvalidateAll();

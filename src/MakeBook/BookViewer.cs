@@ -89,25 +89,25 @@ namespace MarkerCore.MakeBook
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            this._assistant.OnMouseDown(this, new PointFace((double) e.X, (double) e.Y), e.Button == MouseButtons.Left, e.Button == MouseButtons.Right);
+            this._assistant.OnMouseDown(this, new PointFace(e.X, e.Y), e.Button == MouseButtons.Left, e.Button == MouseButtons.Right);
         }
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
-            this._assistant.OnMouseMove(this, new PointFace((double) e.X, (double) e.Y));
+            this._assistant.OnMouseMove(this, new PointFace(e.X, e.Y));
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
-            this._assistant.OnMouseUp(this, new PointFace((double) e.X, (double) e.Y));
+            this._assistant.OnMouseUp(this, new PointFace(e.X, e.Y));
         }
 
         protected override void OnMouseDoubleClick(MouseEventArgs e)
         {
             base.OnMouseDoubleClick(e);
-            this._assistant.OnMouseDoubleClick(this, new PointFace((double) e.X, (double) e.Y));
+            this._assistant.OnMouseDoubleClick(this, new PointFace(e.X, e.Y));
         }
 
         public IAssistant Assistant
@@ -126,7 +126,7 @@ namespace MarkerCore.MakeBook
         {
             get
             {
-                return (float) this.Width;
+                return this.Width;
             }
             set
             {
@@ -138,7 +138,7 @@ namespace MarkerCore.MakeBook
         {
             get
             {
-                return (float) this.Height;
+                return this.Height;
             }
             set
             {
@@ -150,7 +150,7 @@ namespace MarkerCore.MakeBook
         {
             get
             {
-                return (float) this.Top;
+                return this.Top;
             }
             set
             {
