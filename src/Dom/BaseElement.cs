@@ -142,19 +142,19 @@ namespace MarkerCore.Dom
         /// <summary>
         /// A new Region is built on every call. Region is disposable, so the caller owns it.
         /// </summary>
-        public System.Drawing.Region Region
+        public Region Region
         {
             get
             {
-                return new System.Drawing.Region(this.RectangleF.ToRectangleF());
+                return new Region(this.RectangleF.ToRectangleF());
             }
         }
 
-        public MarkerCore.GUI.RectFace RectangleF
+        public RectFace RectangleF
         {
             get
             {
-                return new MarkerCore.GUI.RectFace((this._offx + this.Left) + 2f, (this._offy + this.Top) - 1f, this.Width + 1f, this.Height + 1f);
+                return new RectFace((this._offx + this.Left) + 2f, (this._offy + this.Top) - 1f, this.Width + 1f, this.Height + 1f);
             }
         }
 

@@ -123,11 +123,11 @@ namespace MarkerCore.GUI
             return (ROOT_STYLES + CFG_STYLE + @"\" + imagefilename);
         }
 
-        public static void ReadInConfigStyle(ref MarkerCore.Config.ConfigStyle configstyle)
+        public static void ReadInConfigStyle(ref ConfigStyle configstyle)
         {
             if (configstyle == null)
             {
-                configstyle = new MarkerCore.Config.ConfigStyle();
+                configstyle = new ConfigStyle();
             }
             configstyle.ReadIn(ROOT_FONTS + CFG_FONT);
         }

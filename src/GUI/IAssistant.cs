@@ -18,7 +18,7 @@ namespace MarkerCore.GUI
     /// </summary>
     public abstract class IAssistant
     {
-        public MarkerCore.Dom.Maker _maker;
+        public Maker _maker;
         protected bool _formatted;
         public IBookViewer _bv;
         public IBookViewerWrapper _bvw;
@@ -52,7 +52,7 @@ namespace MarkerCore.GUI
 
         public void CallUserConfig()
         {
-            MarkerCore.Config.FormSelectConfig config = new MarkerCore.Config.FormSelectConfig();
+            FormSelectConfig config = new FormSelectConfig();
             config.ShowDialog();
             if (config.ChangeBack)
             {
@@ -60,7 +60,7 @@ namespace MarkerCore.GUI
             }
             if (config.ChangeFont)
             {
-                MarkerCore.Config.ConfigStyle style = new MarkerCore.Config.ConfigStyle();
+                ConfigStyle style = new ConfigStyle();
                 style.ReadIn(ConfigManager.ROOT_FONTS + @"\" + ConfigManager.CFG_FONT);
                 this.ThisBV.ClearControls();
                 // After a style change the first check box is applied again on the next paint.
@@ -79,7 +79,7 @@ namespace MarkerCore.GUI
         /// </summary>
         public void CheckFirstBoxCK()
         {
-            MarkerCore.Dom.BoxCheck firstCheck = this._maker.GetFirstCheck();
+            BoxCheck firstCheck = this._maker.GetFirstCheck();
             if (firstCheck != null)
             {
                 this._maker.CheckViewer(firstCheck.Tag.ToString(), firstCheck.Info, this, firstCheck);
@@ -106,7 +106,7 @@ namespace MarkerCore.GUI
             return this._maker.MarkerContext._parspace;
         }
 
-        public System.Collections.ArrayList GetAttachFiles()
+        public ArrayList GetAttachFiles()
         {
             return this._maker.GetAttachFiles();
         }
@@ -139,7 +139,7 @@ namespace MarkerCore.GUI
         {
             try
             {
-                MarkerCore.Config.ConfigStyle configstyle = new MarkerCore.Config.ConfigStyle();
+                ConfigStyle configstyle = new ConfigStyle();
                 OpenFileDialog dialog = new OpenFileDialog();
                 dialog.Filter = "模板定义文件(*.def)|*.def";
                 if (dialog.ShowDialog() == DialogResult.OK)
@@ -268,32 +268,32 @@ namespace MarkerCore.GUI
             }
             else if (this._downhot)
             {
-                MarkerCore.Dom.BaseElement element;
+                BaseElement element;
                 if (this._maker.GetHot(point.X, point.Y, out element))
                 {
-                    if (element is MarkerCore.Dom.BoxCheck)
+                    if (element is BoxCheck)
                     {
-                        info = ((MarkerCore.Dom.BoxCheck) element).Info;
-                        string tag = ((MarkerCore.Dom.BoxCheck) element).Tag;
-                        this._maker.CheckViewer(tag, info, this, (MarkerCore.Dom.BoxCheck) element);
+                        info = ((BoxCheck) element).Info;
+                        string tag = ((BoxCheck) element).Tag;
+                        this._maker.CheckViewer(tag, info, this, (BoxCheck) element);
                     }
-                    else if (element is MarkerCore.Dom.BoxNote)
+                    else if (element is BoxNote)
                     {
-                        info = ((MarkerCore.Dom.BoxNote) element).Info;
+                        info = ((BoxNote) element).Info;
                         // The note key becomes "[type]key", for example type "A" and key "k" give
                         // "[A]k".
-                        key = "[" + ((MarkerCore.Dom.BoxNote) element).CommentType + "]" + ((MarkerCore.Dom.BoxNote) element).Key;
+                        key = "[" + ((BoxNote) element).CommentType + "]" + ((BoxNote) element).Key;
                         this.ThisBV.TriggerHotMethod(key, info, this._maker.LightenedKeyWord);
                     }
-                    else if (element is MarkerCore.Dom.BoxSwitch)
+                    else if (element is BoxSwitch)
                     {
-                        this._maker.ConvertSwitch((MarkerCore.Dom.BoxSwitch) element);
+                        this._maker.ConvertSwitch((BoxSwitch) element);
                         this.RefreshView();
                     }
-                    else if (element is MarkerCore.Dom.BoxButton)
+                    else if (element is BoxButton)
                     {
-                        element.SetHotStatus(MarkerCore.Dom.HotStates.Enalbed);
-                        if (((MarkerCore.Dom.BoxButton) element).Tag.Equals("Config"))
+                        element.SetHotStatus(HotStates.Enalbed);
+                        if (((BoxButton) element).Tag.Equals("Config"))
                         {
                             this.CallUserConfig();
                         }
@@ -322,7 +322,7 @@ namespace MarkerCore.GUI
             }
         }
 
-        public void ResetSize(MarkerCore.Dom.Page page)
+        public void ResetSize(Page page)
         {
             if (this._maker != null)
             {
@@ -388,11 +388,11 @@ namespace MarkerCore.GUI
             ThisBV.ClearControls();
             // Page width is the viewer width minus 24 and height is 0, with margins 10, 15, 10,
             // 15.
-            MarkerCore.Dom.Page page = new MarkerCore.Dom.Page(ThisBV.IWidth - 24f, 0f, new MarkerCore.Dom.Margin(10f, 15f, 10f, 15f));
+            Page page = new Page(ThisBV.IWidth - 24f, 0f, new Margin(10f, 15f, 10f, 15f));
             ThisBV.IHeight = 1f;
             // This is called with the outgoing maker before it is replaced.
-            MarkerCore.Dom.Maker.ReleaseTimer(_maker);
-            this._maker = new MarkerCore.Dom.Maker(this, GetGdiHandler(), page, IsEnbedded);
+            Maker.ReleaseTimer(_maker);
+            this._maker = new Maker(this, GetGdiHandler(), page, IsEnbedded);
             this._pageNo = -1;
             this._maker._isEnbedded = IsEnbedded;
             // A negative parindent (default -1) leaves the context's own indent in place.
@@ -475,7 +475,7 @@ namespace MarkerCore.GUI
             }
         }
 
-        public MarkerCore.Dom.MarkerStatus MarkerStatus
+        public MarkerStatus MarkerStatus
         {
             get
             {
