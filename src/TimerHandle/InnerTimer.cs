@@ -34,7 +34,7 @@ namespace MarkerCore.TimerHandle
             // This is elapsed milliseconds (ticks are 100 ns, so divide by 10000), minus paused
             // time, divided by Interval. Interval must be positive. For example, with start 0, now
             // 35,000,000 and 5,000,000 paused, that is 3000 ms, which gives 3 at Interval 1000.
-            long num = (((ticksNow - this.StartTick) - this.PauseTickCount) / 10000L) / this.Interval;
+            long num = (((ticksNow - this.StartTick) - this.PauseTickCount) / TimeSpan.TicksPerMillisecond) / this.Interval;
             // Fires at most once per tick with the latest count, so counts skipped during a slow
             // tick are not replayed.
             if (num > this.EventCounter)
@@ -109,7 +109,7 @@ namespace MarkerCore.TimerHandle
             InnerTimer._Ticks = 0L;
             DictTimerItem = new Dictionary<object, TimerItem>();
             _Timer = new System.Windows.Forms.Timer();
-            _Timer.Interval = 100;
+            _Timer.Interval = MINI_INTERVAL;
             _Timer.Tick += new EventHandler(InnerTimer.timer_Tick);
             _Timer.Start();
             _Ticks = DateTime.Now.Ticks;
