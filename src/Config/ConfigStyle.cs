@@ -22,16 +22,16 @@ namespace MarkerCore.Config
         public void ReadIn(string file)
         {
             StreamReader reader = new StreamReader(file, Encoding.UTF8);
-            string str = null;
-            while ((str = reader.ReadLine()) != null)
+            string line;
+            while ((line = reader.ReadLine()) != null)
             {
-                int index = str.IndexOf('=');
+                int index = line.IndexOf('=');
                 if (index < 0)
                 {
                     continue;
                 }
-                string value = str.Substring(index + 1).Trim();
-                switch (str.Substring(0, index).Trim().ToLower())
+                string value = line.Substring(index + 1).Trim();
+                switch (line.Substring(0, index).Trim().ToLower())
                 {
                     case "font":
                         this._font.FontName = value;

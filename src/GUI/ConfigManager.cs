@@ -39,22 +39,22 @@ namespace MarkerCore.GUI
             CFG_STYLE = "";
             CFG_FONT = "";
             StreamReader reader = new StreamReader(FILE_CONFIG, Encoding.UTF8);
-            string str = null;
-            while ((str = reader.ReadLine()) != null)
+            string line;
+            while ((line = reader.ReadLine()) != null)
             {
                 // Keys match without regard to case, while values keep their case. A repeated key
                 // overwrites the earlier one, and other lines are ignored.
-                if (str.ToLower().StartsWith("back="))
+                if (line.ToLower().StartsWith("back="))
                 {
-                    CFG_BACK = str.Substring(5);
+                    CFG_BACK = line.Substring(5);
                 }
-                else if (str.ToLower().StartsWith("style="))
+                else if (line.ToLower().StartsWith("style="))
                 {
-                    CFG_STYLE = str.Substring(6);
+                    CFG_STYLE = line.Substring(6);
                 }
-                else if (str.ToLower().StartsWith("font="))
+                else if (line.ToLower().StartsWith("font="))
                 {
-                    CFG_FONT = str.Substring(5);
+                    CFG_FONT = line.Substring(5);
                 }
             }
             // A missing or empty entry falls back to the built-in default.

@@ -209,14 +209,14 @@ namespace MarkerCore.GUI
                     {
                         this._current = point.Clone();
                     }
-                    PointFace end = this._current.Clone();
+                    PointFace previous = this._current.Clone();
                     this._current = point.Clone();
                     if (this.IsValidMoving(this._start, this._current))
                     {
                         // Unselects up to the previous point, then selects up to the current one,
                         // so shrinking a drag clears what fell outside. Swapping the two calls
                         // would wipe the new selection.
-                        this.ShowSelected(end, this._current, false);
+                        this.ShowSelected(previous, this._current, false);
                         this.ShowSelected(this._start, this._current, true);
                     }
                 }
@@ -328,24 +328,24 @@ namespace MarkerCore.GUI
             {
                 // Records the last step reached, so the error message shows where the failure
                 // happened.
-                string str = "0";
+                string step = "0";
                 try
                 {
                     this.ThisBV.ClearControls();
-                    str = "1";
+                    step = "1";
                     this._maker.ReleaseResource();
-                    str = "2";
+                    step = "2";
                     this._maker.ResetSize(page, this.GetGdiHandler());
-                    str = "3";
+                    step = "3";
                     if (this._maker.HaveContent)
                     {
                         this.ThisBV.InvalidateAll();
                     }
-                    str = "4";
+                    step = "4";
                 }
-                catch (Exception exception1)
+                catch (Exception exception)
                 {
-                    MessageBox.Show("出现异常" + str + ":" + exception1.ToString());
+                    MessageBox.Show("出现异常" + step + ":" + exception.ToString());
                 }
             }
         }

@@ -14,9 +14,9 @@ namespace MarkerCore.TimerHandle
             Console.WriteLine("times = " + times.ToString() + " " + DateTime.Now.ToLongTimeString());
         }
 
-        public void RegistTimer(int inter)
+        public void RegistTimer(int interval)
         {
-            InnerTimer.Regist(this, inter, new RunTimerHandler(this.DoTimer), null);
+            InnerTimer.Regist(this, interval, new RunTimerHandler(this.DoTimer), null);
         }
 
         public void StartTimer()

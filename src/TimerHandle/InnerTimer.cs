@@ -34,15 +34,15 @@ namespace MarkerCore.TimerHandle
             // This is elapsed milliseconds (ticks are 100 ns, so divide by 10000), minus paused
             // time, divided by Interval. Interval must be positive. For example, with start 0, now
             // 35,000,000 and 5,000,000 paused, that is 3000 ms, which gives 3 at Interval 1000.
-            long num = (((ticksNow - this.StartTick) - this.PauseTickCount) / TimeSpan.TicksPerMillisecond) / this.Interval;
+            long count = (((ticksNow - this.StartTick) - this.PauseTickCount) / TimeSpan.TicksPerMillisecond) / this.Interval;
             // Fires at most once per tick with the latest count, so counts skipped during a slow
             // tick are not replayed.
-            if (num > this.EventCounter)
+            if (count > this.EventCounter)
             {
-                this.EventCounter = num;
+                this.EventCounter = count;
                 if (this.RunTimer != null)
                 {
-                    this.RunTimer(this.Assistant, num);
+                    this.RunTimer(this.Assistant, count);
                 }
             }
         }
@@ -123,12 +123,12 @@ namespace MarkerCore.TimerHandle
             }
         }
 
-        public static void Regist(object sender, int interVal, RunTimerHandler runTimer, IAssistant assistant)
+        public static void Regist(object sender, int interval, RunTimerHandler runTimer, IAssistant assistant)
         {
             // Removing first makes re-registering replace the item instead of throwing on a
             // duplicate key.
             DictTimerItem.Remove(sender);
-            TimerItem item = new TimerItem(sender, interVal, runTimer, assistant);
+            TimerItem item = new TimerItem(sender, interval, runTimer, assistant);
             DictTimerItem.Add(sender, item);
         }
 
